@@ -3084,23 +3084,4 @@ namespace Pacific_Wings
 			return ((Activity1)Game.Activity).isInterstitialAvailable();
 		}
 	}
-
-	[System.Runtime.Serialization.DataContract]
-	public class settingsData
-	{
-		[DataMember]
-		public bool mSound;
-		[DataMember]
-		public bool mMusic;
-		[DataMember]
-		public bool alreadyRated;
-		[DataMember]
-		public int timesRun;
-		[DataMember]
-		public bool gfxRetro;
-		[DataMember]
-		public int controlMode;
-		[DataMember]
-		public string lastHighscoreName;
-	}
 }

@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("Pacific_Wings.Resource", IsApplication=true)]
 
 namespace Pacific_Wings {
     
@@ -636,6 +637,129 @@ namespace Pacific_Wings {
             
             // aapt resource value: 0x7f080049
             public const int youenteredthehighscore = 2131296329;
+            
+            // aapt resource value: 0x7f08004a
+            public const int bonusvideo = 2131296330;
+            
+            // aapt resource value: 0x7f08004b
+            public const int textpicture1 = 2131296331;
+            
+            // aapt resource value: 0x7f08004c
+            public const int textpicture2 = 2131296332;
+            
+            // aapt resource value: 0x7f08004d
+            public const int textpicture3 = 2131296333;
+            
+            // aapt resource value: 0x7f08004e
+            public const int text_Back = 2131296334;
+            
+            // aapt resource value: 0x7f08004f
+            public const int text_MainMenu = 2131296335;
+            
+            // aapt resource value: 0x7f080050
+            public const int text_Options = 2131296336;
+            
+            // aapt resource value: 0x7f080051
+            public const int text_QuitGame = 2131296337;
+            
+            // aapt resource value: 0x7f080052
+            public const int text_Resume = 2131296338;
+            
+            // aapt resource value: 0x7f080053
+            public const int text_again = 2131296339;
+            
+            // aapt resource value: 0x7f080054
+            public const int text_bonuslive = 2131296340;
+            
+            // aapt resource value: 0x7f080055
+            public const int text_credits = 2131296341;
+            
+            // aapt resource value: 0x7f080056
+            public const int text_ctrlType1 = 2131296342;
+            
+            // aapt resource value: 0x7f080057
+            public const int text_ctrlType2 = 2131296343;
+            
+            // aapt resource value: 0x7f080058
+            public const int text_ctrlboost = 2131296344;
+            
+            // aapt resource value: 0x7f080059
+            public const int text_ctrlleft = 2131296345;
+            
+            // aapt resource value: 0x7f08005a
+            public const int text_ctrlright = 2131296346;
+            
+            // aapt resource value: 0x7f08005b
+            public const int text_finished = 2131296347;
+            
+            // aapt resource value: 0x7f08005c
+            public const int text_gameover = 2131296348;
+            
+            // aapt resource value: 0x7f08005d
+            public const int text_getbonus = 2131296349;
+            
+            // aapt resource value: 0x7f08005e
+            public const int text_getready = 2131296350;
+            
+            // aapt resource value: 0x7f08005f
+            public const int text_gfxclassic = 2131296351;
+            
+            // aapt resource value: 0x7f080060
+            public const int text_gfxretro = 2131296352;
+            
+            // aapt resource value: 0x7f080061
+            public const int text_highscore = 2131296353;
+            
+            // aapt resource value: 0x7f080062
+            public const int text_highscorepopup = 2131296354;
+            
+            // aapt resource value: 0x7f080063
+            public const int text_highscores = 2131296355;
+            
+            // aapt resource value: 0x7f080064
+            public const int text_incomingtransport = 2131296356;
+            
+            // aapt resource value: 0x7f080065
+            public const int text_level = 2131296357;
+            
+            // aapt resource value: 0x7f080066
+            public const int text_music = 2131296358;
+            
+            // aapt resource value: 0x7f080067
+            public const int text_musicOff = 2131296359;
+            
+            // aapt resource value: 0x7f080068
+            public const int text_musicOn = 2131296360;
+            
+            // aapt resource value: 0x7f080069
+            public const int text_newgame = 2131296361;
+            
+            // aapt resource value: 0x7f08006a
+            public const int text_nextlevel = 2131296362;
+            
+            // aapt resource value: 0x7f08006b
+            public const int text_ready = 2131296363;
+            
+            // aapt resource value: 0x7f08006c
+            public const int text_score = 2131296364;
+            
+            // aapt resource value: 0x7f08006d
+            public const int text_soundOff = 2131296365;
+            
+            // aapt resource value: 0x7f08006e
+            public const int text_soundOn = 2131296366;
+            
+            // aapt resource value: 0x7f08006f
+            public const int text_touchtostart = 2131296367;
+            
+            // aapt resource value: 0x7f080070
+            public const int text_website = 2131296368;
+            
+            // aapt resource value: 0x7f080071
+            public const int text_win1 = 2131296369;
+            
+            // aapt resource value: 0x7f080072
+            public const int text_win2 = 2131296370;
         }
         
         public class Style {
