@@ -1,0 +1,49 @@
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace Pacific_Wings.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void StartShowsTitleWithLevelOneAndStringResourcesThenMusic()
+		{
+			GameDriver.Play(() =>
+			{
+				using var game = new GameDriver();
+				Assert.Equal(0, game.State);
+				Assert.Equal(1, game.Get<int>("mLevel"));
+				Assert.Equal(36, game.Get<int>("levelHeight"));
+				var loader = game.Get<Android.Content.Res.Resources>("loader");
+				Assert.Equal("Touch to start", loader.GetText(Resource.String.text_touchtostart));
+				Assert.Equal("High scores", loader.GetText(Resource.String.text_highscores));
+
+				game.Step(200);
+				Assert.Equal(MediaState.Playing, MediaPlayer.State);
+				Assert.Equal("LongingandConcern", MediaPlayer.Queue.ActiveSong.Name);
+			});
+		}
+
+		[Fact]
+		public void MainMenuOpensCreditsAndOptionsAndQuits()
+		{
+			GameDriver.Play(() =>
+			{
+				using var game = new GameDriver();
+				game.Touch(default);
+				Assert.Equal(5, game.State);
+				game.TouchMenu(2);
+				Assert.Equal(14, game.State);
+				game.Touch(default);
+				Assert.Equal(5, game.State);
+				game.TouchMenu(1);
+				Assert.Equal(10, game.State);
+				game.TouchMenu(3);
+				Assert.Equal(5, game.State);
+				game.TouchMenu(3);
+				Assert.True((bool)typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit",
+					System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.Game));
+			});
+		}
+	}
+}
