@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 
@@ -40,9 +41,10 @@ namespace Pacific_Wings.Tests
 				Assert.Equal(10, game.State);
 				game.TouchMenu(3);
 				Assert.Equal(5, game.State);
+				var exiting = typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.False((bool)exiting.GetValue(game.Game));
 				game.TouchMenu(3);
-				Assert.True((bool)typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit",
-					System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.Game));
+				Assert.True((bool)exiting.GetValue(game.Game));
 			});
 		}
 	}
