@@ -2930,7 +2930,7 @@ namespace Pacific_Wings
 			{
 				return 90;
 			}
-			if (x1-x2 == 0 && y1 > y2)
+			if (x1-x2 == 0 && y1 < y2)
 			{
 				return 180;
 			}

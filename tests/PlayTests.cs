@@ -127,6 +127,22 @@ namespace Pacific_Wings.Tests
 		}
 
 		[Fact]
+		public void AHomingFighterRightBelowThePlaneFliesUpToIt()
+		{
+			GameDriver.Play(() =>
+			{
+				using var game = new GameDriver();
+				game.NewGame();
+				game.Call("newEnemy", 12, 5, 0, -1);
+				var fighter = game.Get<sprite[]>("enemy").Single(e => e.type == 12);
+				fighter.x = game.Game.player.x;
+				fighter.y = game.Game.player.y + 100;
+				game.Step();
+				Assert.True(fighter.dy < 0);
+			});
+		}
+
+		[Fact]
 		public void ThePlaneFollowsTheFingerRelativeOrDirect()
 		{
 			GameDriver.Play(() =>
