@@ -579,7 +579,6 @@ namespace Pacific_Wings
 				{
 					controlstring = loader.GetText(Resource.String.text_ctrlType2);
 				}
-				showMenu5(soundstring, musicstring, retrostring, controlstring, loader.GetText(Resource.String.text_Back));
 				showMenu4(soundstring, musicstring, controlstring, loader.GetText(Resource.String.text_Back));
 			}
 			else if (gamestate == 4)

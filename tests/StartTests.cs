@@ -1,4 +1,6 @@
 using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 
@@ -39,6 +41,10 @@ namespace Pacific_Wings.Tests
 				Assert.Equal(5, game.State);
 				game.TouchMenu(1);
 				Assert.Equal(10, game.State);
+				// Above its four buttons the options box shows the title screen, as the main menu's does.
+				var field = new Color[320 * 480];
+				game.Get<RenderTarget2D>("target").GetData(field);
+				Assert.Equal(field[110 * 320 + 10], field[110 * 320 + 160]);
 				game.TouchMenu(3);
 				Assert.Equal(5, game.State);
 				var exiting = typeof(Microsoft.Xna.Framework.Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
