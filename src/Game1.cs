@@ -1441,6 +1441,8 @@ namespace Pacific_Wings
 
 				mMusic = settings.mMusic;
 				mSound = settings.mSound;
+				alreadyRated = settings.alreadyRated;
+				timesRun = settings.timesRun;
 				gfxRetro = settings.gfxRetro;
 				controlMode = settings.controlMode;
 				lastHighscoreName = settings.lastHighscoreName;
@@ -1694,8 +1696,9 @@ namespace Pacific_Wings
 				
 				var settings = new XmlReaderSettings();
 				settings.DtdProcessing = DtdProcessing.Ignore;
+				settings.CloseInput = true;
 				
-				XmlReader reader = XmlReader.Create(TitleContainer.OpenStream(System.IO.Path.Combine("Content", "Level" + level.ToString() + ".tmx")), settings);
+				using XmlReader reader = XmlReader.Create(TitleContainer.OpenStream(System.IO.Path.Combine("Content", "Level" + level.ToString() + ".tmx")), settings);
 
 				while (reader.Read())
 				{
@@ -1850,8 +1853,8 @@ namespace Pacific_Wings
 					}
 					else
 					{
-						j2 = shot1Width;
-						j3 = shot1Height;
+						j2 = shot2Width;
+						j3 = shot2Height;
 					}
 
 					if (gamestate == 1)
