@@ -291,8 +291,6 @@ namespace Pacific_Wings
 			mSpriteBubble = Content.Load<Texture2D>("bubble");
 			string fileFntName = "stencil.fnt"; // The file we will load.
 
-			string textureFileName = FontData.GetTextureNameForFont(fileFntName, 0);
-
 			Texture2D fontTexture = Content.Load<Texture2D>("stencil");
 			// Load the font into the game!
 			using (Stream fileStream =
@@ -304,7 +302,6 @@ namespace Pacific_Wings
 			}
 
 			fileFntName = "font2.fnt"; // The file we will load.
-			textureFileName = FontData.GetTextureNameForFont(fileFntName, 0);
 			fontTexture = Content.Load<Texture2D>("font2");
 			// Load the font into the game!
 			using (Stream fileStream =
@@ -335,19 +332,17 @@ namespace Pacific_Wings
 
 			animCounterDX = 1;
 
-			float factor1 = 1f;
-
 			playerWidth = mSpritePlayer.Width / 3;
 			playerHeight = mSpritePlayer.Height;
 
-			enemy32Height = (int)(32f * factor1);
-			enemy32Width = (int)(32f * factor1);
-			enemy98Width = (int)(125f * factor1);
-			enemy98Height = (int)(97f * factor1);
-			enemy52Width = (int)(52f * factor1);
-			enemy52Height = (int)(42f * factor1);
-			enemy64Width = (int)(60f * factor1);
-			enemy64Height = (int)(48f * factor1);
+			enemy32Height = 32;
+			enemy32Width = 32;
+			enemy98Width = 125;
+			enemy98Height = 97;
+			enemy52Width = 52;
+			enemy52Height = 42;
+			enemy64Width = 60;
+			enemy64Height = 48;
 			enemyShipWidth = mSpriteEnemyShip.Width / 2;
 			enemyShipHeight = mSpriteEnemyShip.Height;
 			objectWidth = mSpriteObject.Width / 2;
@@ -1692,8 +1687,6 @@ namespace Pacific_Wings
 			byte[] game2data = new byte[100];
             try
             {
-				string localPath = FileSystem.Current.LocalStorage.Path;
-				
 				var settings = new XmlReaderSettings();
 				settings.DtdProcessing = DtdProcessing.Ignore;
 				settings.CloseInput = true;

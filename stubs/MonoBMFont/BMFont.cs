@@ -18,14 +18,6 @@ namespace MonoBMFont
             data.Font.Load(stream);
             return data;
         }
-
-        public static string GetTextureNameForFont(string fileName, int page)
-        {
-            using (Stream stream = TitleContainer.OpenStream(Path.Combine("Content", fileName)))
-            {
-                return Load(stream).Font.Pages[page].FileName;
-            }
-        }
     }
 
     public class BMFont
