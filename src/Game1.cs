@@ -556,7 +556,6 @@ namespace Pacific_Wings
 			{
 				String soundstring = loader.GetText(Resource.String.text_soundOn);
 				String musicstring = loader.GetText(Resource.String.text_musicOn);
-				String retrostring = loader.GetText(Resource.String.text_gfxclassic);
 				String controlstring = loader.GetText(Resource.String.text_ctrlType1);
 				if (mSound)
 				{
@@ -565,10 +564,6 @@ namespace Pacific_Wings
 				if (mMusic)
 				{
 					musicstring = loader.GetText(Resource.String.text_musicOff);
-				}
-				if (gfxRetro)
-				{
-					retrostring = loader.GetText(Resource.String.text_gfxretro);
 				}
 				if (controlMode == 1)
 				{
