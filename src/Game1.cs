@@ -924,7 +924,7 @@ namespace Pacific_Wings
 		{
 			drawTransBackground();
 			float height = mSpriteButton.Height * 1.3f;
-			float topy = drawMenuTexture((int)(235) - (int)(height)).Y;
+			float topy = drawMenuTexture(235 - (int)height).Y;
 
 			float topYPosition = topy + mSpriteButton.Height * 0.6f;
 
@@ -932,8 +932,8 @@ namespace Pacific_Wings
 			{
 				rectButton[i].X = (int)(mCanvasWidth * 0.5f - mSpriteButton.Width * 0.5f);
 				rectButton[i].Y = (int)(topYPosition + height * i);
-				rectButton[i].Width = (int)mSpriteButton.Width;
-				rectButton[i].Height = (int)mSpriteButton.Height;
+				rectButton[i].Width = mSpriteButton.Width;
+				rectButton[i].Height = mSpriteButton.Height;
 				mSpriteMenuButtons[i] = mSpriteButton;
 			}
 			stringMenuEntries[0] = str1;
@@ -946,7 +946,7 @@ namespace Pacific_Wings
 		void showMenu4(string str1, string str2, string str3, string str4)
 		{
 			drawTransBackground();
-			float topy = drawMenuTexture((int)(235)).Y;
+			float topy = drawMenuTexture(235).Y;
 
 			float topYPosition = topy + mSpriteButton.Height * 0.6f;
 
@@ -956,8 +956,8 @@ namespace Pacific_Wings
 			{
 				rectButton[i].X = (int)(mCanvasWidth * 0.5f - mSpriteButton.Width * 0.5f);
 				rectButton[i].Y = (int)(topYPosition + height * i);
-				rectButton[i].Width = (int)mSpriteButton.Width;
-				rectButton[i].Height = (int)mSpriteButton.Height;
+				rectButton[i].Width = mSpriteButton.Width;
+				rectButton[i].Height = mSpriteButton.Height;
 				mSpriteMenuButtons[i] = mSpriteButton;
 			}
 			stringMenuEntries[0] = str1;
@@ -972,7 +972,7 @@ namespace Pacific_Wings
 		{
 			drawTransBackground();
 			float height = mSpriteButton.Height * 1.3f;
-			float topy = drawMenuTexture((int)(235) + (int)(height)).Y;
+			float topy = drawMenuTexture(235 + (int)height).Y;
 
 			float topYPosition = topy + mSpriteButton.Height * 0.6f;
 
@@ -980,8 +980,8 @@ namespace Pacific_Wings
 			{
 				rectButton[i].X = (int)(mCanvasWidth * 0.5f - mSpriteButton.Width * 0.5f);
 				rectButton[i].Y = (int)(topYPosition + height * i);
-				rectButton[i].Width = (int)mSpriteButton.Width;
-				rectButton[i].Height = (int)mSpriteButton.Height;
+				rectButton[i].Width = mSpriteButton.Width;
+				rectButton[i].Height = mSpriteButton.Height;
 				mSpriteMenuButtons[i] = mSpriteButton;
 			}
 			stringMenuEntries[0] = str1;
@@ -1567,29 +1567,19 @@ namespace Pacific_Wings
 		/// </summary>
 		private bool collisionCheck(int x1, int y1, int w1, int h1, int x2, int y2, int w2, int h2)
 		{
-			int A1, B1, A2, B2, AL, AR, BU, BD;
-			A1 = x1;
-			B1 = y1;
-			A2 = x2;
-			B2 = y2;
-			AR = A1 + w1;
-			AL = A2 + w2;
-			BD = B1;
-			BU = B2;
-
-			if (BD + h1 < BU)
+			if (y1 + h1 < y2)
 			{
 				return false;
 			}
-			if (BD > BU + h2)
+			if (y1 > y2 + h2)
 			{
 				return false;
 			}
-			if (AR < A2)
+			if (x1 + w1 < x2)
 			{
 				return false;
 			}
-			if (A1 > AL)
+			if (x1 > x2 + w2)
 			{
 				return false;
 			}
@@ -2027,7 +2017,7 @@ namespace Pacific_Wings
 
 			float delay = 1200f;
 			float moveval;
-			moveval = (float)((double)((now - mLastTime) / delay) * 64);
+			moveval = (float)((now - mLastTime) / delay * 64);
 
 			for (i = 0; i < explosions.Length; i++)
 			{
@@ -2051,7 +2041,7 @@ namespace Pacific_Wings
 		private void moveEnemy()
 		{
 			float delay = 1200;
-			float moveval = (float)((double)((now - mLastTime) / delay * 64));
+			float moveval = (float)((now - mLastTime) / delay * 64);
 			int j;
 			int l = 0;
 			for (j = 0; j < enemy.Length; j++)
@@ -2189,7 +2179,7 @@ namespace Pacific_Wings
 
 			float delay = 1200f;
 			float moveval;
-			moveval = (float)((double)((now - mLastTime) / delay) * 64);
+			moveval = (float)((now - mLastTime) / delay * 64);
 
 			for (j = 0; j < animation.Length; j++)
 			{
@@ -2727,7 +2717,7 @@ namespace Pacific_Wings
 		private void moveGameField()
 		{
 			float delay = 1200f;
-			float moveval = (float)((double)((now - mLastTime) / delay) * 64);
+			float moveval = (float)((now - mLastTime) / delay * 64);
 
 			offsetY -= moveval;
 		}
@@ -2761,7 +2751,7 @@ namespace Pacific_Wings
 		{
 			try
 			{
-				int j1 = (int)(Math.Floor((double)now / 200) % 3);
+				int j1 = (int)(Math.Floor(now / 200) % 3);
 				if (j1 > 2)
 				{
 					j1 = 2;
@@ -2823,7 +2813,7 @@ namespace Pacific_Wings
 				{
 					float angle;
 					angle = (float)DegreeToRadian(calcAngle(0f, 0f, enemy[i].dx, enemy[i].dy) + 180);
-					int j1 = (int)(Math.Floor((double)now / 200) % 3);
+					int j1 = (int)(Math.Floor(now / 200) % 3);
 					if (j1 > enemy[i].frames - 1)
 					{
 						j1 = enemy[i].frames - 1;
@@ -2931,18 +2921,18 @@ namespace Pacific_Wings
 
 			if(x2>=x1 && y2 <= y1)
 			{
-				return (int)RadianToDegree(Math.Atan((double)((x2-x1)/(y1-y2))));
+				return (int)RadianToDegree(Math.Atan((x2-x1)/(y1-y2)));
 			}
 			if(x2>=x1 && y2 >= y1)
 			{
-				return (int)(180.0 - RadianToDegree(Math.Atan((double)((x2 - x1) / (y2 - y1)))));
+				return (int)(180.0 - RadianToDegree(Math.Atan((x2 - x1) / (y2 - y1))));
 			}
 			if (x2 <= x1 && y2 <= y1)
 			{
-				return (int)(360 - RadianToDegree(Math.Atan((double)((x1 - x2) / (y1 - y2)))));
+				return (int)(360 - RadianToDegree(Math.Atan((x1 - x2) / (y1 - y2))));
 			}
 			
-			return (int)(180+RadianToDegree(Math.Atan((double)((x1-x2)/(y2-y1)))));
+			return (int)(180+RadianToDegree(Math.Atan((x1-x2)/(y2-y1))));
 		}
 
 		private void drawScreenInfo()
