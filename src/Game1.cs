@@ -1364,16 +1364,16 @@ namespace Pacific_Wings
 			
 			alert.SetTitle(title);
 
-			EditText txtUrl = new EditText(mainActivity);
+			EditText txtName = new EditText(mainActivity);
 
-			txtUrl.Text = name;
+			txtName.Text = name;
 
-			alert.SetView(txtUrl);
+			alert.SetView(txtName);
 
 			alert.SetPositiveButton("OK", (senderAlert, args) =>
 			{
-				lastHighscoreName = txtUrl.Text;
-				SaveHighScore(points, txtUrl.Text);
+				lastHighscoreName = txtName.Text;
+				SaveHighScore(points, txtName.Text);
 				SaveHighScores();
 				saveData();
 			});
@@ -1495,27 +1495,27 @@ namespace Pacific_Wings
 
             if (playerName != null)
             {
-                    int plusone = -1;
+                    int rank = -1;
                     for(int i = 0; i < hiscore.Count; i++)
                     {
                         if(score > hiscore.Score[i])
                         {
-                            plusone = i;
+                            rank = i;
                             break;
                         }
                     }
 
-                    if (plusone > -1)
+                    if (rank > -1)
                     {
-                        for (int i = hiscore.Count - 1; i > plusone; i--)
+                        for (int i = hiscore.Count - 1; i > rank; i--)
                         {
                             hiscore.PlayerName[i] = hiscore.PlayerName[i - 1];
                             hiscore.Score[i] = hiscore.Score[i - 1];
                             hiscore.Level[i] = hiscore.Level[i - 1];
                         }
-                        hiscore.PlayerName[plusone] = playerName;
-                        hiscore.Score[plusone] = score;
-                        hiscore.Level[plusone] = 0;
+                        hiscore.PlayerName[rank] = playerName;
+                        hiscore.Score[rank] = score;
+                        hiscore.Level[rank] = 0;
 
                         SaveHighScores();
                     }
@@ -1668,8 +1668,8 @@ namespace Pacific_Wings
 			mapHeight = 0;
 			
             mLevel = level;
-			byte[] game1data = new byte[100];
-			byte[] game2data = new byte[100];
+			byte[] tileLayerData = new byte[100];
+			byte[] objectLayerData = new byte[100];
             try
             {
 				var settings = new XmlReaderSettings();
@@ -1705,11 +1705,11 @@ namespace Pacific_Wings
 							
 							if(layerName == "Ebene 1")
 							{
-								game1data = Convert.FromBase64String(reader.Value);
+								tileLayerData = Convert.FromBase64String(reader.Value);
 							}
                             if (layerName == "Objekte")
                             {
-								game2data = Convert.FromBase64String(reader.Value);
+								objectLayerData = Convert.FromBase64String(reader.Value);
                             }
 						}
 					}
@@ -1721,10 +1721,10 @@ namespace Pacific_Wings
 
 				for(int i = 0; i < mapWidth * mapHeight; i++)
 				{
-					levelData[i] = game1data[i * 4];
-					if (game2data[i*4] != 0)
+					levelData[i] = tileLayerData[i * 4];
+					if (objectLayerData[i*4] != 0)
 					{
-						enemyData[i] = game2data[i * 4] - 8;
+						enemyData[i] = objectLayerData[i * 4] - 8;
 					}
 				}
             }
@@ -1823,24 +1823,24 @@ namespace Pacific_Wings
 					{
 						shots[i].x = 0;
 					}
-					int j2,j3;
+					int shotWidth,shotHeight;
 					if (shots[i].type == 0)
 					{
-						j2 = shot1Width;
-						j3 = shot1Height;
+						shotWidth = shot1Width;
+						shotHeight = shot1Height;
 					}
 					else
 					{
-						j2 = shot2Width;
-						j3 = shot2Height;
+						shotWidth = shot2Width;
+						shotHeight = shot2Height;
 					}
 
 					if (gamestate == 1)
 					{
 						if (shots[i].type == 1)
 						{
-							if (collisionCheck((int)shots[i].x - j2 / 2, (int)shots[i].y - j3 / 2, j2, j3, (int)(player.x - playerWidth / 2.1f), (int)(player.y - playerHeight / 2), (int)(playerWidth / 1.05f), playerHeight / 2) ||
-								collisionCheck((int)shots[i].x - j2 / 2, (int)shots[i].y - j3 / 2, j2, j3, (int)(player.x - playerWidth / 4), (int)(player.y - playerHeight / 2), playerWidth / 2, playerHeight))
+							if (collisionCheck((int)shots[i].x - shotWidth / 2, (int)shots[i].y - shotHeight / 2, shotWidth, shotHeight, (int)(player.x - playerWidth / 2.1f), (int)(player.y - playerHeight / 2), (int)(playerWidth / 1.05f), playerHeight / 2) ||
+								collisionCheck((int)shots[i].x - shotWidth / 2, (int)shots[i].y - shotHeight / 2, shotWidth, shotHeight, (int)(player.x - playerWidth / 4), (int)(player.y - playerHeight / 2), playerWidth / 2, playerHeight))
 							{
 								if (player.invincibleTimer <= 0)
 								{
@@ -1912,10 +1912,10 @@ namespace Pacific_Wings
 								if(!enemy[j1].invincible)
 								{
 									if (((enemy[j1].type < 10 || enemy[j1].type == 15) && 
-										(collisionCheck((int)shots[i].x - j2 / 2, (int)shots[i].y - j3 / 2, j2, j3, (int)enemy[j1].x - tempwidth / 2, (int)enemy[j1].y - tempheight / 2, tempwidth, tempheight))) ||
+										(collisionCheck((int)shots[i].x - shotWidth / 2, (int)shots[i].y - shotHeight / 2, shotWidth, shotHeight, (int)enemy[j1].x - tempwidth / 2, (int)enemy[j1].y - tempheight / 2, tempwidth, tempheight))) ||
 										(enemy[j1].type >= 10 && 
-										(collisionCheck((int)shots[i].x - j2 / 2, (int)shots[i].y - j3 / 2, j2, j3, (int)enemy[j1].x - tempwidth / 10, (int)enemy[j1].y - tempheight / 2, tempwidth / 5, tempheight) ||
-										collisionCheck((int)shots[i].x - j2 / 2, (int)shots[i].y - j3 / 2, j2, j3, (int)enemy[j1].x - tempwidth / 2, (int)enemy[j1].y - tempheight / 7, tempwidth, tempheight / 4)))
+										(collisionCheck((int)shots[i].x - shotWidth / 2, (int)shots[i].y - shotHeight / 2, shotWidth, shotHeight, (int)enemy[j1].x - tempwidth / 10, (int)enemy[j1].y - tempheight / 2, tempwidth / 5, tempheight) ||
+										collisionCheck((int)shots[i].x - shotWidth / 2, (int)shots[i].y - shotHeight / 2, shotWidth, shotHeight, (int)enemy[j1].x - tempwidth / 2, (int)enemy[j1].y - tempheight / 7, tempwidth, tempheight / 4)))
 										)
 									{
 
@@ -2210,30 +2210,30 @@ namespace Pacific_Wings
 				if (animation[j].x > 0) // not null
 				{
 					float angle;
-					int j1 = 0;
+					int frame = 0;
 					angle = (float)DegreeToRadian(calcAngle(0f, 0f, animation[j].dx, animation[j].dy) + 180);
 					if (animation[j].type < 10)
 					{
 						spriteBatch.Draw(mSpriteEnemy32, new Vector2((int)animation[j].x, (int)animation[j].y),
-								  new Rectangle(((animation[j].type - 1) * 3 + j1) * tileWidth, 0, tileWidth, tileWidth),
+								  new Rectangle(((animation[j].type - 1) * 3 + frame) * tileWidth, 0, tileWidth, tileWidth),
 								  Color.White, angle, new Vector2(16f, 16f), animation[j].scale, SpriteEffects.None, 0f);
 					}
 					else if (animation[j].type < 12)
 					{
 						spriteBatch.Draw(mSpriteEnemy98, new Vector2((int)animation[j].x, (int)animation[j].y),
-								  new Rectangle(((animation[j].type - 10) * 3 + j1) * 98, 0, 98, 76),
+								  new Rectangle(((animation[j].type - 10) * 3 + frame) * 98, 0, 98, 76),
 								  Color.White, angle, new Vector2(49f, 38f), animation[j].scale, SpriteEffects.None, 0f);
 					}
 					else if (animation[j].type == 12)
 					{
 						spriteBatch.Draw(mSpriteEnemy52, new Vector2((int)animation[j].x, (int)animation[j].y),
-								  new Rectangle(j1 * 52, 0, 52, 42),
+								  new Rectangle(frame * 52, 0, 52, 42),
 								  Color.White, angle, new Vector2(26, 21), animation[j].scale, SpriteEffects.None, 0f);
 					}
 					else if(animation[j].type == 13)
 					{
 						spriteBatch.Draw(mSpriteEnemy64, new Vector2((int)animation[j].x, (int)animation[j].y),
-								  new Rectangle(j1 * 60, 0, 60, 48),
+								  new Rectangle(frame * 60, 0, 60, 48),
 								  Color.White, angle, new Vector2(30, 24), animation[j].scale, SpriteEffects.None, 0f);
 					}
 					else if(animation[j].type == 98)
@@ -2736,10 +2736,10 @@ namespace Pacific_Wings
 			{
 				for (j = 0; j < 19; j++)
 				{
-					int j1 = (int)(offsetY / 32) + j;
-					int j2 = mSpriteTiles.Width / tileWidth;
-					int x = (gameField[i, j1] - 1) % j2;
-					int y = (gameField[i, j1] - 1) / j2;
+					int row = (int)(offsetY / 32) + j;
+					int tilesPerRow = mSpriteTiles.Width / tileWidth;
+					int x = (gameField[i, row] - 1) % tilesPerRow;
+					int y = (gameField[i, row] - 1) / tilesPerRow;
 					Rectangle rec = new Rectangle(x * tileWidth, y * tileWidth, tileWidth, tileWidth);
 					spriteBatch.Draw(mSpriteTiles, new Rectangle(i * tileWidth + o, ((j - 1) * tileWidth) - (int)offsetGamefield, tileWidth, tileWidth),
 						new Rectangle(rec.X, rec.Y, rec.Width, rec.Height), Color.White);
@@ -2751,14 +2751,14 @@ namespace Pacific_Wings
 		{
 			try
 			{
-				int j1 = (int)(Math.Floor(now / 200) % 3);
-				if (j1 > 2)
+				int frame = (int)(Math.Floor(now / 200) % 3);
+				if (frame > 2)
 				{
-					j1 = 2;
+					frame = 2;
 				}
-				else if (j1 < 0)
+				else if (frame < 0)
 				{
-					j1 = 0;
+					frame = 0;
 				}
 				Color color = Color.White;
 				if(player.invincibleTimer > 0)
@@ -2768,7 +2768,7 @@ namespace Pacific_Wings
 				if (gamestate != 6)
 				{
 					spriteBatch.Draw(mSpritePlayer, new Rectangle((int)(player.x - playerWidth / 2), (int)(player.y - playerHeight / 2), playerWidth, playerHeight),
-							  new Rectangle((j1 * mSpritePlayer.Width / 3), 0, mSpritePlayer.Width / 3, mSpritePlayer.Height), color);
+							  new Rectangle((frame * mSpritePlayer.Width / 3), 0, mSpritePlayer.Width / 3, mSpritePlayer.Height), color);
 				}
 			}
 			catch (Exception e)
@@ -2813,43 +2813,43 @@ namespace Pacific_Wings
 				{
 					float angle;
 					angle = (float)DegreeToRadian(calcAngle(0f, 0f, enemy[i].dx, enemy[i].dy) + 180);
-					int j1 = (int)(Math.Floor(now / 200) % 3);
-					if (j1 > enemy[i].frames - 1)
+					int frame = (int)(Math.Floor(now / 200) % 3);
+					if (frame > enemy[i].frames - 1)
 					{
-						j1 = enemy[i].frames - 1;
+						frame = enemy[i].frames - 1;
 					}
-					else if (j1 < 0)
+					else if (frame < 0)
 					{
-						j1 = 0;
+						frame = 0;
 					}
 					if (enemy[i].type < 10)
 					{
 						spriteBatch.Draw(mSpriteEnemy32, new Rectangle((int)enemy[i].x, (int)enemy[i].y, enemy32Width, enemy32Height),
-								  new Rectangle(((enemy[i].type - 1) * 3 + j1) * tileWidth, 0, tileWidth, tileWidth),
+								  new Rectangle(((enemy[i].type - 1) * 3 + frame) * tileWidth, 0, tileWidth, tileWidth),
 								  Color.White, angle, new Vector2(16f, 16f), SpriteEffects.None, 0f);
 					}
 					else if (enemy[i].type < 12)
 					{
 						spriteBatch.Draw(mSpriteEnemy98, new Rectangle((int)enemy[i].x, (int)enemy[i].y, enemy98Width, enemy98Height),
-								  new Rectangle(((enemy[i].type - 10) * 3 + j1) * 98, 0, 98, 76),
+								  new Rectangle(((enemy[i].type - 10) * 3 + frame) * 98, 0, 98, 76),
 								  Color.White, angle, new Vector2(49f, 38f), SpriteEffects.None, 0f);
 					}
 					else if (enemy[i].type == 12)
 					{
 						spriteBatch.Draw(mSpriteEnemy52, new Rectangle((int)enemy[i].x, (int)enemy[i].y, enemy52Width, enemy52Height),
-								  new Rectangle(j1 * 52, 0, 52, 42),
+								  new Rectangle(frame * 52, 0, 52, 42),
 								  Color.White, angle, new Vector2(26, 21), SpriteEffects.None, 0f);
 					}
 					else if(enemy[i].type == 13)
 					{
 						spriteBatch.Draw(mSpriteEnemy64, new Rectangle((int)enemy[i].x, (int)enemy[i].y, enemy64Width, enemy64Height),
-								  new Rectangle(j1 * 60, 0, 60, 48),
+								  new Rectangle(frame * 60, 0, 60, 48),
 								  Color.White, angle, new Vector2(30, 24), SpriteEffects.None, 0f);
 					}
 					else if (enemy[i].type == 14)
 					{
 						spriteBatch.Draw(mSpriteEnemyShip, new Rectangle((int)enemy[i].x, (int)enemy[i].y, enemyShipWidth, enemyShipHeight),
-								  new Rectangle(j1 * mSpriteEnemyShip.Width / 2, 0, mSpriteEnemyShip.Width / 2, mSpriteEnemyShip.Height),
+								  new Rectangle(frame * mSpriteEnemyShip.Width / 2, 0, mSpriteEnemyShip.Width / 2, mSpriteEnemyShip.Height),
 								  Color.White, angle, new Vector2(mSpriteEnemyShip.Width / 4, mSpriteEnemyShip.Height / 2), SpriteEffects.None, 0f);
 					}
 					else if (enemy[i].type == 15)
