@@ -875,13 +875,13 @@ namespace Pacific_Wings
 
 		int getTouchX(float x)
 		{
-			float ratio = rectScreen.Width / 320f;
+			float ratio = rectScreen.Width / (float)tubeWidth;
 			return (int)((x - rectScreen.X) / ratio);
 		}
 
 		int getTouchY(float y)
 		{
-			float ratio = rectScreen.Width / 320f;
+			float ratio = rectScreen.Width / (float)tubeWidth;
 			return (int)((y - rectScreen.Y) / ratio);
 		}
 
@@ -1100,9 +1100,7 @@ namespace Pacific_Wings
 							}
 							else if (menuSelected == 2)
 							{
-								HighScoreData hiscore = hiscore_normal;
-
-								if (points > hiscore.Score[9])
+								if (points > hiscore_normal.Score[9])
 								{
 									ShowHighscoreDialog();
 								}
@@ -1277,9 +1275,7 @@ namespace Pacific_Wings
 						else if ((gamestate == 4) || (gamestate == 8 && mLevel >= 20))
 						{
 							playSound(4);
-							HighScoreData hiscore = hiscore_normal;
-
-							if (points > hiscore.Score[9])
+							if (points > hiscore_normal.Score[9])
 							{
 								ShowHighscoreDialog();
 							}
@@ -1291,9 +1287,7 @@ namespace Pacific_Wings
 						}
 						else if(gamestate == 12 && mLevel >= 2)
 						{
-							HighScoreData hiscore = hiscore_normal;
-
-							if (points > hiscore.Score[9])
+							if (points > hiscore_normal.Score[9])
 							{
 								ShowHighscoreDialog();
 							}
@@ -1323,18 +1317,15 @@ namespace Pacific_Wings
 		{
 			int i, j, k;
 
-			int offset = ((int)((now / 50) % 32)) - tileWidth;
-			int xoffset = 0;
+			int offset = ((int)((now / 50) % tileWidth)) - tileWidth;
 			for (j = 0; j < 10; j++)
 			{
-				for (k = 0; k < (mCanvasHeight / 32) + 2; k++)
+				for (k = 0; k < (mCanvasHeight / tileWidth) + 2; k++)
 				{
-					spriteBatch.Draw(mSpriteTiles, new Rectangle(j * tileWidth + xoffset, k * tileWidth + offset, tileWidth, tileWidth), new Rectangle(0, 0, tileWidth, tileWidth), Color.White);
+					spriteBatch.Draw(mSpriteTiles, new Rectangle(j * tileWidth, k * tileWidth + offset, tileWidth, tileWidth), new Rectangle(0, 0, tileWidth, tileWidth), Color.White);
 				}
 			}
 
-			HighScoreData hiscore;
-			hiscore = hiscore_normal;
 			string hiscoreString = loader.GetText(Resource.String.text_highscores);
 			drawText(hiscoreString, (mCanvasWidth / 2), (5 * mCanvasHeight) / 18, Color.White, Font1, 1f, 450);
 
@@ -1342,15 +1333,15 @@ namespace Pacific_Wings
 			{
 				int y = (i + 6) * (mCanvasHeight / 18);
 
-				if (hiscore.Count > 0)
+				if (hiscore_normal.Count > 0)
 				{
-					string names = "" + hiscore.PlayerName[i];
+					string names = "" + hiscore_normal.PlayerName[i];
 					if (names.Length > 10)
 					{
 						names = names.Substring(0, 10);
 					}
-					drawTextLeftAligned((i + 1).ToString() + " - " + names, 50 + xoffset, y, Color.White, Font1, 1f);
-					drawTextRightAligned("" + hiscore.Score[i], xoffset + 320 - 50, y, Color.White, Font1, 1f);
+					drawTextLeftAligned((i + 1).ToString() + " - " + names, 50, y, Color.White, Font1, 1f);
+					drawTextRightAligned("" + hiscore_normal.Score[i], tubeWidth - 50, y, Color.White, Font1, 1f);
 				}
 			}
 		}
@@ -1491,14 +1482,12 @@ namespace Pacific_Wings
 
         private void SaveHighScore(long score, string playerName)
         {
-            HighScoreData hiscore = hiscore_normal;
-
             if (playerName != null)
             {
                     int rank = -1;
-                    for(int i = 0; i < hiscore.Count; i++)
+                    for(int i = 0; i < hiscore_normal.Count; i++)
                     {
-                        if(score > hiscore.Score[i])
+                        if(score > hiscore_normal.Score[i])
                         {
                             rank = i;
                             break;
@@ -1507,15 +1496,15 @@ namespace Pacific_Wings
 
                     if (rank > -1)
                     {
-                        for (int i = hiscore.Count - 1; i > rank; i--)
+                        for (int i = hiscore_normal.Count - 1; i > rank; i--)
                         {
-                            hiscore.PlayerName[i] = hiscore.PlayerName[i - 1];
-                            hiscore.Score[i] = hiscore.Score[i - 1];
-                            hiscore.Level[i] = hiscore.Level[i - 1];
+                            hiscore_normal.PlayerName[i] = hiscore_normal.PlayerName[i - 1];
+                            hiscore_normal.Score[i] = hiscore_normal.Score[i - 1];
+                            hiscore_normal.Level[i] = hiscore_normal.Level[i - 1];
                         }
-                        hiscore.PlayerName[rank] = playerName;
-                        hiscore.Score[rank] = score;
-                        hiscore.Level[rank] = 0;
+                        hiscore_normal.PlayerName[rank] = playerName;
+                        hiscore_normal.Score[rank] = score;
+                        hiscore_normal.Level[rank] = 0;
 
                         SaveHighScores();
                     }
@@ -2043,7 +2032,6 @@ namespace Pacific_Wings
 			float delay = 1200;
 			float moveval = (float)((now - mLastTime) / delay * 64);
 			int j;
-			int l = 0;
 			for (j = 0; j < enemy.Length; j++)
 			{
 				if (enemy[j].energy >= 0)
@@ -2092,11 +2080,11 @@ namespace Pacific_Wings
 						enemy[j].energy = -1;
 					}
 
-					if (enemy[j].dx > 0 && enemy[j].x > l + tubeWidth + tempwidth / 2)
+					if (enemy[j].dx > 0 && enemy[j].x > tubeWidth + tempwidth / 2)
 					{
 						enemy[j].energy = -1;
 					}
-					if (enemy[j].dx < 0 && enemy[j].x < l - tempwidth / 2)
+					if (enemy[j].dx < 0 && enemy[j].x < 0 - tempwidth / 2)
 					{
 						enemy[j].energy = -1;
 					}
@@ -2502,7 +2490,6 @@ namespace Pacific_Wings
 		private void newEnemy(int enemyTypeOf, int x, int y = 0, int data = -1)
 		{
 			int i;
-			int e = 0;
 
 			for (i = 0; i < enemy.Length; i++)
 			{
@@ -2516,7 +2503,7 @@ namespace Pacific_Wings
 					enemy[i].layer = 2;
 					if (enemyTypeOf == 1)
 					{
-						enemy[i].x = x * tubeWidth / 10 + enemy32Width / 2 + e;
+						enemy[i].x = x * tubeWidth / 10 + enemy32Width / 2;
 						enemy[i].y = enemy32Height * -2;
 						enemy[i].dy = 3f;
 						enemy[i].dx = 0;
@@ -2526,7 +2513,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 2)
 					{
-						enemy[i].x = x * tubeWidth / 10 + enemy32Width / 2 + e;
+						enemy[i].x = x * tubeWidth / 10 + enemy32Width / 2;
 						enemy[i].y = enemy32Height * -2;
 						enemy[i].dy = 3f;
 						enemy[i].dx = 1;
@@ -2536,7 +2523,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 3)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = enemy32Height * -2;
 						enemy[i].dy = 3f;
 						enemy[i].dx = -1f;
@@ -2546,7 +2533,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 4)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = enemy32Height * 3;
 						enemy[i].dy = 0;
 						enemy[i].dx = 3f;
@@ -2557,7 +2544,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 5)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = (enemy32Height * 4);
 						enemy[i].dy = 0;
 						enemy[i].dx = -3f;
@@ -2577,7 +2564,7 @@ namespace Pacific_Wings
 						{
 							x = 11;
 						}
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = (enemy32Height * 2);
 						enemy[i].dy = 0;
 						enemy[i].dx = 3f;
@@ -2593,7 +2580,7 @@ namespace Pacific_Wings
 					else if (enemyTypeOf == 7)
 					{
 						// Enemy Transport from right
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = mCanvasHeight + (enemy32Height * 3);
 						enemy[i].dy = -3f;
 						enemy[i].dx = -1f;
@@ -2608,7 +2595,7 @@ namespace Pacific_Wings
 					else if (enemyTypeOf == 8)
 					{
 						// Enemy Transport from left
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = mCanvasHeight + (enemy32Height * 3);
 						enemy[i].dy = -3f;
 						enemy[i].dx = 1f;
@@ -2621,7 +2608,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 10)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = 0 - enemy98Height;
 						enemy[i].dy = 1.2f;
 						enemy[i].dx = 0;
@@ -2632,7 +2619,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 11)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = mCanvasHeight + enemy98Height * 2;
 						enemy[i].dy = -2f;
 						enemy[i].dx = 0;
@@ -2645,7 +2632,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 12)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = 0 - enemy52Height;
 						enemy[i].dy = 2.0f;
 						enemy[i].dx = 0;
@@ -2656,7 +2643,7 @@ namespace Pacific_Wings
 					}
 					else if (enemyTypeOf == 13)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = 0 - enemy64Height;
 						enemy[i].dy = 1.0f;
 						enemy[i].dx = 0;
@@ -2667,7 +2654,7 @@ namespace Pacific_Wings
 					}
 					else if(enemyTypeOf == 14)
 					{
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = 0 - enemyShipHeight;
 						enemy[i].dy = 1.0f;
 						enemy[i].dx = 0;
@@ -2692,7 +2679,7 @@ namespace Pacific_Wings
 						{
 							mastership = 1;
 						}
-						enemy[i].x = x * tubeWidth / 10 + e;
+						enemy[i].x = x * tubeWidth / 10;
 						enemy[i].y = y;
 						enemy[i].dy = enemy[mastership].dy;
 						enemy[i].dx = enemy[mastership].dx;
@@ -2729,20 +2716,18 @@ namespace Pacific_Wings
 		{
 			int i, j;
 
-			offsetGamefield = offsetY % 32;
-			int o = 0;
+			offsetGamefield = offsetY % tileWidth;
 
 			for (i = 0; i < 10; i++)
 			{
 				for (j = 0; j < 19; j++)
 				{
-					int row = (int)(offsetY / 32) + j;
+					int row = (int)(offsetY / tileWidth) + j;
 					int tilesPerRow = mSpriteTiles.Width / tileWidth;
 					int x = (gameField[i, row] - 1) % tilesPerRow;
 					int y = (gameField[i, row] - 1) / tilesPerRow;
-					Rectangle rec = new Rectangle(x * tileWidth, y * tileWidth, tileWidth, tileWidth);
-					spriteBatch.Draw(mSpriteTiles, new Rectangle(i * tileWidth + o, ((j - 1) * tileWidth) - (int)offsetGamefield, tileWidth, tileWidth),
-						new Rectangle(rec.X, rec.Y, rec.Width, rec.Height), Color.White);
+					spriteBatch.Draw(mSpriteTiles, new Rectangle(i * tileWidth, ((j - 1) * tileWidth) - (int)offsetGamefield, tileWidth, tileWidth),
+						new Rectangle(x * tileWidth, y * tileWidth, tileWidth, tileWidth), Color.White);
 				}
 			}
 		}
@@ -2938,7 +2923,6 @@ namespace Pacific_Wings
 		private void drawScreenInfo()
 		{
 			int i, j;
-			int ofx = 0;
 			if (gamestate != 0 && gamestate != 7)
 			{
 				int lev = (int)(100 - (offsetY / ((levelHeight - 20) * tileWidth) * 100));
@@ -2973,10 +2957,10 @@ namespace Pacific_Wings
 				}
 			}
 
-			spriteBatch.Draw(mSpritePlayer, new Rectangle(ofx + 260, (int)(mCanvasHeight - 15 - (playerHeight / 3) * 0.5f), playerWidth / 3, playerHeight / 3),
+			spriteBatch.Draw(mSpritePlayer, new Rectangle(260, (int)(mCanvasHeight - 15 - (playerHeight / 3) * 0.5f), playerWidth / 3, playerHeight / 3),
 				new Rectangle(0, 0, mSpritePlayer.Width / 3, mSpritePlayer.Height), Color.White);
-			drawTextLeftAligned("x", ofx + 280, (int)(mCanvasHeight - 7 - (playerHeight/3) * 0.5f), Color.White, Font1, 0.5f);
-			drawTextLeftAligned("" + lives, ofx + 290, (int)(mCanvasHeight - 7 - (playerHeight/3) * 0.5f), Color.White, Font1, 0.7f);
+			drawTextLeftAligned("x", 280, (int)(mCanvasHeight - 7 - (playerHeight/3) * 0.5f), Color.White, Font1, 0.5f);
+			drawTextLeftAligned("" + lives, 290, (int)(mCanvasHeight - 7 - (playerHeight/3) * 0.5f), Color.White, Font1, 0.7f);
 			rectPause = new Rectangle(145, 10, 30, 30);
 			spriteBatch.Draw(mSpritePause, rectPause, Color.White);
 
